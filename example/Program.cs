@@ -95,10 +95,11 @@ public static class Program
         for (int frame = (int)Math.Round(seconds / Time.deltaTime); frame > 0; frame--)
         {
             Engine.Run(Time.deltaTime);
-            foreach (GameObject shot in shots.ToArray())
+            shots.RemoveAll(shot => shot == null);
+            foreach (GameObject shot in shots)
             {
                 GameObject target = Engine.objects.Find(o => (o.tag == "Enemy" || o.tag == "Boss") && Overlap(o, shot));
-                if (shot != null && target != null)
+                if (target != null)
                 {
                     Engine.Contact(shot, target);
                     if (target.tag == "Enemy")
@@ -107,7 +108,6 @@ public static class Program
                     }
                 }
             }
-            shots.RemoveAll(shot => shot == null);
             Show();
         }
     }

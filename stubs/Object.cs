@@ -80,7 +80,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        public readonly Transform transform;
+        private readonly Transform ownTransform;
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelf = true;
         internal bool inScene = true;
@@ -90,9 +90,12 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = AddComponent<Transform>();
+            ownTransform = AddComponent<Transform>();
             Engine.objects.Add(this);
         }
+
+        // As in the engine, a destroyed object's members can't be reached.
+        public Transform transform => destroyed ? throw new NullReferenceException($"{name} has been destroyed") : ownTransform;
 
         // There is no hierarchy here: an object is active in it when it is active and in the scene.
         public bool activeInHierarchy => activeSelf && inScene;
