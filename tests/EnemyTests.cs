@@ -89,7 +89,8 @@ public class EnemyTests
     [Fact]
     public void ARangedEnemyFiresAtTheFormEveryOneToThreeSeconds()
     {
-        Host.Play(Host.SeedFor(r => r.Next(0, 10) == 0));
+        // A ranged enemy at any point, and after its first shot, of any sound, the longest wait.
+        Host.Play(Host.SeedFor(r => r.Next(0, 10) == 0 && r.Next(0, 4) >= 0 && r.Next(0, 1) == 0 && r.Next(-10, 11) == 10));
         Engine.Run(4.1f);
         GameObject enemy = Host.Tag("Enemy");
         Engine.Run(0.8f);
@@ -101,9 +102,9 @@ public class EnemyTests
         Assert.Contains("Shoot", enemy.GetComponent<Animator>().triggers);
         AudioSource sound = enemy.GetComponent<AudioSource>();
         Assert.Single(sound.played);
-        Engine.Run(0.96f);
+        Engine.Run(2.9f);
         Assert.Single(sound.played);
-        Engine.Run(2.1f);
+        Engine.Run(0.2f);
         Assert.Equal(2, sound.played.Count);
     }
 

@@ -170,7 +170,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void SwitchCarriesHealthPowerUpAndPlaceAndEveryoneFollows()
+    public void SwitchCarriesHealthPowerUpAndPlaceAndTheLevelFollows()
     {
         Host.Play();
         Engine.Run(4.1f);
@@ -190,7 +190,6 @@ public class PlayerTests
         Engine.Run(0.02f);
         Assert.Same(fast.gameObject, Host.Find<EnvironmentController>("Environment").player);
         Assert.Same(fast.gameObject, enemy.GetComponent<EnemyController>().player);
-        Assert.Equal(new Vector3(place.x, 10, place.z - 7), Scenes.Find("Main Camera").transform.position);
     }
 
     [Fact]
@@ -213,6 +212,8 @@ public class PlayerTests
     public void CameraFollowsTheFormAndStaysWhenItIsGone()
     {
         Host.Play();
+        Host.Switch();
+        Engine.Run(0.2f);
         PlayerController form = Host.Form;
         form.OnMovement(new InputValue(new Vector2(1, 1)));
         Engine.Run(1);
