@@ -50,15 +50,16 @@ namespace UnityEngine
             {
                 return;
             }
-            Collision toA = new Collision(b, Vector3.Normalize(a.transform.position - b.transform.position));
-            Collision toB = new Collision(a, Vector3.Normalize(b.transform.position - a.transform.position));
-            foreach (MonoBehaviour behaviour in a.components.OfType<MonoBehaviour>().ToList())
+            Touch(a, b);
+            Touch(b, a);
+        }
+
+        private static void Touch(GameObject self, GameObject other)
+        {
+            Collision collision = new Collision(other, Vector3.Normalize(self.transform.position - other.transform.position));
+            foreach (MonoBehaviour behaviour in self.components.OfType<MonoBehaviour>().ToList())
             {
-                Send(behaviour, "OnCollisionEnter", toA);
-            }
-            foreach (MonoBehaviour behaviour in b.components.OfType<MonoBehaviour>().ToList())
-            {
-                Send(behaviour, "OnCollisionEnter", toB);
+                Send(behaviour, "OnCollisionEnter", collision);
             }
         }
 
