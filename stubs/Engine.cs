@@ -46,7 +46,7 @@ namespace UnityEngine
         // OnCollisionEnter on each behaviour of each, the normal pointing from the other to itself.
         public static void Contact(GameObject a, GameObject b)
         {
-            if (!a.activeInHierarchy || !b.activeInHierarchy)
+            if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy)
             {
                 return;
             }

@@ -94,11 +94,10 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        // As in the engine, a destroyed object's members can't be reached.
-        public Transform transform => destroyed ? throw new NullReferenceException($"{name} has been destroyed") : ownTransform;
+        public Transform transform => Reached(ownTransform);
 
         // There is no hierarchy here: an object is active in it when it is active and in the scene.
-        public bool activeInHierarchy => activeSelf && inScene;
+        public bool activeInHierarchy => Reached(activeSelf && inScene);
 
         internal override bool IsDestroyed => destroyed;
 
@@ -109,7 +108,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component
         {
-            foreach (Component component in components)
+            foreach (Component component in Reached(components))
             {
                 if (component is T found)
                 {
@@ -122,6 +121,12 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             return (T)Attach(new T());
+        }
+
+        // As in the engine, a destroyed object's members can't be reached.
+        private T Reached<T>(T member)
+        {
+            return destroyed ? throw new NullReferenceException($"{name} has been destroyed") : member;
         }
 
         internal Component Attach(Component component)
