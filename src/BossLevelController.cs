@@ -82,11 +82,11 @@ public class BossLevelController : MonoBehaviour
     /// </summary>
     public void Switch()
     {
-        if (player1.activeInHierarchy)
+        if (player1 != null && player1.activeInHierarchy)
         {
             player = player1;
         }
-        else if (player2.activeInHierarchy)
+        else if (player2 != null && player2.activeInHierarchy)
         {
             player = player2;
         }

@@ -110,7 +110,7 @@ public class EnvironmentController : MonoBehaviour
             }
 
             // Boss level switch  
-            if (gameTimer <= 0f)
+            if (gameTimer <= 0f && player != null)
             {
                 // Keeps the Variables object alive so the player's current health carries into the
                 // boss scene.
@@ -146,11 +146,11 @@ public class EnvironmentController : MonoBehaviour
     /// </summary>
     public void Switch()
     {
-        if (player1.activeInHierarchy)
+        if (player1 != null && player1.activeInHierarchy)
         {
             player = player1;
         }
-        else if (player2.activeInHierarchy)
+        else if (player2 != null && player2.activeInHierarchy)
         {
             player = player2;
         }

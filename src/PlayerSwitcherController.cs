@@ -27,7 +27,7 @@ public class PlayerSwitcherController : MonoBehaviour
 
     public void OnSwitch()
     {
-        if(player1.activeInHierarchy && player1 != null)
+        if(player1 != null && player1.activeInHierarchy)
         {
             // player2 is placed at half player1's height and player1 at double player2's; the
             // level controllers lift it back if it ends under the floor.
@@ -43,7 +43,7 @@ public class PlayerSwitcherController : MonoBehaviour
             // Starts a short freeze on the new form, enforced in PlayerController.FixedUpdate.
             player2Controller.switchTimer = 0.1f;
         }
-        else if (player2.activeInHierarchy && player2 != null)
+        else if (player2 != null && player2.activeInHierarchy)
         {
             player1.transform.position = new Vector3(player2.transform.position.x, player2.transform.position.y * 2, player2.transform.position.z);
 

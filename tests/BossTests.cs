@@ -55,5 +55,7 @@ public class BossTests
         Assert.True(level.player == null);
         Assert.True(Scenes.Find("Death Screen").activeInHierarchy);
         Assert.Equal(level.playerDeathSound, Assert.Single(level.GetComponent<AudioSource>().played));
+        Host.Switch();
+        Assert.True(level.player == null);
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PlayerTests
@@ -127,6 +128,12 @@ public class PlayerTests
         Assert.True(player == null);
         Assert.True(Scenes.Find("Death Screen").activeInHierarchy);
         Assert.Equal(Scenes.Find("Environment").GetComponent<EnvironmentController>().playerDeathSound, Assert.Single(levelSound.played));
+
+        // Once the form is gone, a switch changes nothing and the level stays past its 60 s.
+        Host.Switch();
+        Engine.Run(56);
+        Assert.True(Host.Find<EnvironmentController>("Environment").player == null);
+        Assert.Equal("Survival Level", SceneManager.activeScene);
     }
 
     [Fact]
