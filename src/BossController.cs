@@ -15,7 +15,7 @@ public class BossController : MonoBehaviour
     public float health = 1000;
     public float damage = 25;
     private Animator animator;
-    private float attackAninmationCounter;
+    private float attackAnimationCounter;
     
     private void Start()
     {
@@ -60,14 +60,14 @@ public class BossController : MonoBehaviour
             {
                 damage = 25;
                 // The int overload excludes the upper bound, so this yields only 0 or 1.
-                attackAninmationCounter = Random.Range(0, 2);
+                attackAnimationCounter = Random.Range(0, 2);
                 
-                if(attackAninmationCounter == 0)
+                if(attackAnimationCounter == 0)
                 {
                     animator.SetTrigger("Regular attack 1");
                     animator.ResetTrigger("Regular attack 2");
                 }
-                if(attackAninmationCounter == 1)
+                if(attackAnimationCounter == 1)
                 {
                     animator.SetTrigger("Regular attack 2");
                     animator.ResetTrigger("Regular attack 1");
