@@ -92,13 +92,13 @@ public class EnemyController : MonoBehaviour
                 // side.
                 for (int i = -1; i < 2; i = i + 2)
                 {
-                    GameObject splittingEnemy_1 = Instantiate(splittingEnemy, new Vector3(transform.position.x + i, transform.position.y, transform.position.z + i), Quaternion.identity);
+                    GameObject clone = Instantiate(splittingEnemy, new Vector3(transform.position.x + i, transform.position.y, transform.position.z + i), Quaternion.identity);
 
                     // Increase difficulty
-                    splittingEnemy_1.GetComponent<EnemyController>().startHealth = startHealth / 2;
-                    splittingEnemy_1.GetComponent<EnemyController>().health = splittingEnemy_1.GetComponent<EnemyController>().startHealth;
-                    splittingEnemy_1.GetComponent<EnemyController>().splitCounter = splittingEnemy_1.GetComponent<EnemyController>().splitCounter + 1;
-                    splittingEnemy_1.transform.localScale = splittingEnemy_1.transform.localScale / 2;
+                    clone.GetComponent<EnemyController>().startHealth = startHealth / 2;
+                    clone.GetComponent<EnemyController>().health = clone.GetComponent<EnemyController>().startHealth;
+                    clone.GetComponent<EnemyController>().splitCounter = clone.GetComponent<EnemyController>().splitCounter + 1;
+                    clone.transform.localScale = clone.transform.localScale / 2;
                 }
             }
             Destroy(gameObject);
